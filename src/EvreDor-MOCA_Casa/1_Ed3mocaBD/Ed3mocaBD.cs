@@ -44,7 +44,7 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
@@ -75,7 +75,7 @@ namespace KEd3mocaBD
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.GetType().FullName + Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.GetType().FullName + Ex.Message);
             }
         }
 
@@ -122,7 +122,7 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
@@ -141,7 +141,7 @@ namespace KEd3mocaBD
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.GetType().FullName + Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.GetType().FullName + Ex.Message);
             }
         }
 
@@ -171,7 +171,7 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
@@ -181,11 +181,11 @@ namespace KEd3mocaBD
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + Message);
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.GetType().FullName + Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.GetType().FullName + Ex.Message);
             }
         }
 
@@ -202,7 +202,7 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
@@ -212,11 +212,11 @@ namespace KEd3mocaBD
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + Message);
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.GetType().FullName + Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.GetType().FullName + Ex.Message);
             }
         }
 
@@ -235,7 +235,7 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
@@ -245,11 +245,11 @@ namespace KEd3mocaBD
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + Message);
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.GetType().FullName + Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.GetType().FullName + Ex.Message);
             }
         }
 
@@ -261,7 +261,7 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
@@ -271,11 +271,11 @@ namespace KEd3mocaBD
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + Message);
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.GetType().FullName + Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.GetType().FullName + Ex.Message);
             }
         }
 
@@ -295,20 +295,20 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + Message);
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.GetType().FullName + Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.GetType().FullName + Ex.Message);
             }
         }
 
@@ -340,7 +340,7 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
@@ -357,7 +357,7 @@ namespace KEd3mocaBD
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.Message);
             }
         }
 
@@ -389,20 +389,20 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + Message);
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + Message);
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.GetType().FullName + Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.GetType().FullName + Ex.Message);
             }
         }
 
@@ -418,20 +418,20 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.GetType().FullName + "  " + Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.GetType().FullName + "  " + Ex.Message);
             }
         }
 
@@ -447,20 +447,20 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.GetType().FullName + "  " + Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.GetType().FullName + "  " + Ex.Message);
             }
         }
 
@@ -485,20 +485,20 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.GetType().FullName + "  " + Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.GetType().FullName + "  " + Ex.Message);
             }
         }
 
@@ -518,20 +518,20 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.GetType().FullName + "  " + Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.GetType().FullName + "  " + Ex.Message);
             }
         }
 
@@ -549,20 +549,20 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.GetType().FullName + "  " + Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.GetType().FullName + "  " + Ex.Message);
             }
         }
 
@@ -586,7 +586,7 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
@@ -609,7 +609,7 @@ namespace KEd3mocaBD
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.GetType().FullName + "  " + Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.GetType().FullName + "  " + Ex.Message);
             }
         }
 
@@ -633,7 +633,7 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message:  ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message:  ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
@@ -650,7 +650,7 @@ namespace KEd3mocaBD
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.GetType().FullName + "  " + Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.GetType().FullName + "  " + Ex.Message);
             }
         }
 
@@ -674,7 +674,7 @@ namespace KEd3mocaBD
             }
             catch (FaultException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.Message);
                 //se caerá si el servizcio esta mal implementado
             }
             catch (CommunicationException ex)
@@ -697,7 +697,7 @@ namespace KEd3mocaBD
             }
             catch (Exception Ex)
             {
-                throw new System.Runtime.InteropServices.COMException(Message: Ex.GetType().FullName + "  " + Ex.Message);
+                throw new System.Runtime.InteropServices.COMException(message: Ex.GetType().FullName + "  " + Ex.Message);
             }
         }
 
@@ -707,7 +707,7 @@ namespace KEd3mocaBD
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 //se caerá si el servizcio esta mal implementado
-                throw new System.Runtime.InteropServices.COMException(Message: g_Txterror);
+                throw new System.Runtime.InteropServices.COMException(message: g_Txterror);
             }
         }
 

@@ -1,0 +1,25 @@
+// Stand-in de la interfaz IAppServer de la biblioteca de tipos MIDAS de Borland (Delphi),
+// que ningún registro de paquetes sirve: solo los miembros AS_* que implementa KEd3moca.
+
+namespace Midas
+{
+    /// <summary>
+    /// Interfaz del servidor de aplicaciones MIDAS
+    /// </summary>
+    public interface IAppServer
+    {
+        object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData);
+
+        object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object Params, ref object OwnerData);
+
+        object AS_DataRequest(string ProviderName, object Data);
+
+        object AS_GetProviderNames();
+
+        object AS_GetParams(string ProviderName, ref object OwnerData);
+
+        object AS_RowRequest(string ProviderName, object Row, int RequestType, ref object OwnerData);
+
+        void AS_Execute(string ProviderName, string CommandText, ref object Params, ref object OwnerData);
+    }
+}
