@@ -17,10 +17,10 @@ namespace KEd3mocaBD
         // ''' <summary>
         // ''' Asignar valores para el funcionamiento del Acceso a Datos
         // ''' </summary>
-        // ''' <param name="valueA"></param>
-        // ''' <param name="valueB"></param>
+        // ''' <param name="pStServidor"></param>
+        // ''' <param name="pStServicio"></param>
         // ''' <remarks></remarks>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStServicio);
 
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
 
