@@ -181,7 +181,7 @@ namespace KEd3mocaBD
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + g_TxtInactividad);
             }
             catch (Exception Ex)
             {
@@ -212,7 +212,7 @@ namespace KEd3mocaBD
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + g_TxtInactividad);
             }
             catch (Exception Ex)
             {
@@ -245,7 +245,7 @@ namespace KEd3mocaBD
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + g_TxtInactividad);
             }
             catch (Exception Ex)
             {
@@ -271,7 +271,7 @@ namespace KEd3mocaBD
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + g_TxtInactividad);
             }
             catch (Exception Ex)
             {
@@ -304,7 +304,7 @@ namespace KEd3mocaBD
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + g_TxtInactividad);
             }
             catch (Exception Ex)
             {
@@ -315,7 +315,7 @@ namespace KEd3mocaBD
         private string g_Txterror;
         private string g_servidor;
         private string g_servicio;
-        private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        private string g_TxtInactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         private object g_data_in;
         private object g_data_out;
 
@@ -394,11 +394,11 @@ namespace KEd3mocaBD
             }
             catch (CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + g_TxtInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + g_TxtInactividad);
             }
             catch (Exception Ex)
             {
@@ -423,11 +423,11 @@ namespace KEd3mocaBD
             }
             catch (CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (Exception Ex)
             {
@@ -452,11 +452,11 @@ namespace KEd3mocaBD
             }
             catch (CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (Exception Ex)
             {
@@ -490,11 +490,11 @@ namespace KEd3mocaBD
             }
             catch (CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (Exception Ex)
             {
@@ -523,11 +523,11 @@ namespace KEd3mocaBD
             }
             catch (CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (Exception Ex)
             {
@@ -554,11 +554,11 @@ namespace KEd3mocaBD
             }
             catch (CommunicationException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + Message);
+                throw new System.Runtime.InteropServices.COMException(message: ex.GetType().FullName + "  " + g_TxtInactividad);
             }
             catch (Exception Ex)
             {
