@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
-using System.Windows.Forms;
 using KactusDiscovery;
 
 namespace KEd3mocaBD

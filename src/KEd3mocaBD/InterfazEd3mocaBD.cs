@@ -1,9 +1,5 @@
 using System;
-using Midas;
-using System.Runtime;
 using System.Runtime.InteropServices;
-using System.Runtime.Remoting.Contexts;
-using System.Security.Permissions;
 
 namespace KEd3mocaBD
 {
