@@ -512,8 +512,7 @@ namespace KEd3mocaBD
             try
             {
                 object[] obj = (object[])pDataIN;
-                var x = com.GenerarRMT(obj);
-                return x;
+                return com.GenerarRMT(obj);
             }
             catch (FaultException ex)
             {
